@@ -94,7 +94,7 @@ public class Vehicle : MonoBehaviour
 
             transform.localEulerAngles = limit_rotation();
 
-            if (is_accelerating() == false)
+            if (is_accelerating() == false && GasButtonDown == false)
             {
                 current_speed = speed;
             }
