@@ -97,4 +97,5 @@ Engine.Frame();
 drive("Fire2");
 car.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = truck.GetComponent<BoxCollider>() });
 truck.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = car.GetComponent<BoxCollider>() });
+Engine.Frame();
 drive("crashed into the truck");
