@@ -110,7 +110,7 @@ public class Button : MonoBehaviour
 	void Update() {
 
 		cooldown_timer.tick();
-		if (this.m_PositionInIndex == Button.ButtonIndex || selected)
+		if ((m_ButtonIsPartOfGroup && this.m_PositionInIndex == Button.ButtonIndex) || selected)
 		{
 				highlight();
 
@@ -241,6 +241,9 @@ public class Button : MonoBehaviour
 
 	void OnMouseDown()
 	{
+		if (!this.enabled)
+			return;
+
 		if (m_ClickSFX != null)
 		{
 			this.audio_primary.clip = m_ClickSFX;

@@ -154,7 +154,7 @@ public class Vehicle : MonoBehaviour
                 gas_down = true;
                 Debug.Log("Moving Forward");
             }
-            else
+            else if (GasButtonDown == false)
             {
                 if (gas_down == true)
                 {

@@ -41,7 +41,7 @@ public class GameTests
 	{
 		Button b = new GameObject("Button " + position).AddComponent<Button>();
 		b.m_PositionInIndex = position;
-		(b.m_ButtonDefaultSprite, b.m_ButtonHoverSprite, b.m_TintButtonOnHover) = (normal, hover, true);
+		(b.m_ButtonDefaultSprite, b.m_ButtonHoverSprite, b.m_TintButtonOnHover, b.m_ButtonIsPartOfGroup) = (normal, hover, true, true);
 		(b.m_HoverSFX, b.m_ClickSFX) = (hover_sfx, click_sfx);
 		b.action_list.AddRange(actions.Select(a => new ButtonAction(a.action) { action_id = a.id }));
 		return b;
@@ -101,7 +101,7 @@ public class GameTests
 	public void Mouse_over_highlights_and_takes_the_focus_and_exit_unhighlights()
 	{
 		Button grouped = button(2), single = button(5);
-		grouped.m_ButtonIsPartOfGroup = true;
+		single.m_ButtonIsPartOfGroup = false;
 		grouped.gameObject.SendMessage("OnMouseOver");
 		Assert.Equal(2, Button.ButtonIndex);
 		assert_highlighted(grouped, true);
@@ -132,6 +132,12 @@ public class GameTests
 		b.Enable();
 		click(b);
 		Assert.Equal("gamepad", PlayerPrefs.GetString("JoystickMode"));
+		PlayerPrefs.SetString("JoystickMode", "");
+		b.m_ButtonIsPartOfGroup = false;
+		Input.down.Add("Submit");
+		Engine.Frame();
+		Assert.Equal("", PlayerPrefs.GetString("JoystickMode"));
+		assert_highlighted(b, false);
 	}
 
 	static Form form()
@@ -231,7 +237,7 @@ public class GameTests
 		GameObject head = new GameObject("CardboardMain");
 		head.transform.parent = controller.transform;
 		head.AddComponent<Camera>();
-		foreach (string sfx in new[] { "CarSFX/ambient_engine" }.Concat(Enumerable.Range(1, 7).Select(i => "crash" + i)))
+		foreach (string sfx in new[] { "CarSFX/ambient_engine", "car_gas_up_lower" }.Concat(Enumerable.Range(1, 7).Select(i => "crash" + i)))
 		{
 			Resources.Register("SFX/" + sfx, AudioClip.Create(sfx, 44100, 1, 44100, false));
 		}
@@ -258,10 +264,12 @@ public class GameTests
 		Assert.Equal(20, car.current_speed);
 		Assert.Equal(new Vector3(0, 90, 0), car.transform.localEulerAngles);
 		Assert.True(body.velocity.x < -10);
+		Assert.False(plays(car, "car_gas_up"));
 		Input.held.Clear();
 		Input.axes["Horizontal"] = 1;
 		Input.axes["Vertical"] = -1;
 		Engine.Frame();
+		Assert.True(plays(car, "car_gas_up"));
 		Vector3 before = body.velocity;
 		Engine.Frame();
 		Assert.Equal(5, car.current_speed);

@@ -76,10 +76,7 @@ namespace UnityEngine
 		{
 			foreach (Behaviour behaviour in components.OfType<Behaviour>().ToArray())
 			{
-				if (behaviour.enabled)
-				{
-					behaviour.receive(methodName, value);
-				}
+				behaviour.receive(methodName, value);
 			}
 		}
 
@@ -145,9 +142,12 @@ namespace UnityEngine
 			{
 				foreach (GameObject obj in objects)
 				{
-					if (obj.activeInHierarchy)
+					foreach (Behaviour behaviour in obj.GetComponents<Behaviour>())
 					{
-						obj.SendMessage(message);
+						if (obj.activeInHierarchy && behaviour.enabled)
+						{
+							behaviour.receive(message, null);
+						}
 					}
 				}
 			}
@@ -191,7 +191,7 @@ namespace UnityEngine
 
 		internal void receive(string methodName, object value)
 		{
-			if (!started)
+			if (!started && enabled)
 			{
 				started = true;
 				call("Start", null);
