@@ -227,25 +227,24 @@ public class Vehicle : MonoBehaviour
         play_sound("SFX/CarSFX/ambient_engine", audio_secondary, 1f, true);
 
         activated = true;
-        Vehicle v = GetComponent<Vehicle>();
 
         Camera.main.transform.localEulerAngles = new Vector3(0, 0, 0);
         gameObject.GetComponent<InteractiveObject>().interactive_action = InteractiveObject.action.action_vehicle_exit;
-        player.transform.localEulerAngles = new Vector3(0, v.transform.localEulerAngles.y - 180, 0);
+        player.transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y - 180, 0);
 
-        Debug.LogError("The vehicle rotation is " + v.transform.localEulerAngles.y);
+        Debug.LogError("The vehicle rotation is " + transform.localEulerAngles.y);
 
         head.transform.parent = gameObject.transform;
 
         if (view_mode_zoom == false)
         {
 
-            head.transform.localPosition = new Vector3(v.cockpit_x, v.cockpit_y + 1, v.cockpit_z + 6);
+            head.transform.localPosition = new Vector3(cockpit_x, cockpit_y + 1, cockpit_z + 6);
         }
 
         if (view_mode_zoom == true)
         {
-            head.transform.localPosition = new Vector3(v.cockpit_x, v.cockpit_y, v.cockpit_z);
+            head.transform.localPosition = new Vector3(cockpit_x, cockpit_y, cockpit_z);
         }
     }
 
@@ -361,9 +360,9 @@ public class Vehicle : MonoBehaviour
         if (!sfx_enabled)
             return;
 
-        System.Random num = new System.Random();
+        System.Random random = new System.Random();
 
-        int val = num.Next(1, 8);
+        int val = random.Next(1, 8);
 
         if (val == 1)
         {
